@@ -75,35 +75,47 @@ namespace BrariVan.Core.Metadata
         /// </summary>
         public override BOM.Metadata.Metadata GetMetadata(int metadataId)
         {
+            _observer?.PreGetMetadata(metadataId);
             BOM.Metadata.Metadata metadata = SecureDelegator.GetMetadata(_credentials, metadataId);
+            _observer?.PostGetMetadata(metadataId);
             return metadata;
         }
 
     	public override bool IsValidMetadataId(int metadataId)
     	{
+			_observer?.PreIsValidMetadataId(metadataId);
 			bool result = SecureDelegator.IsValidMetadataId(_credentials, metadataId);
+			_observer?.PostIsValidMetadataId(metadataId);
 			return result;
     	}
 
         public override void Persist(DBSession dbSession)
         {
+            _observer?.PrePersist(dbSession);
             SecureDelegator.Persist(_credentials, dbSession);
+            _observer?.PostPersist(dbSession);
         }
 
         public override void Persist(DBSession dbSession, BOM.Metadata.Metadata metadata)
         {
+            _observer?.PrePersist(dbSession, metadata);
             SecureDelegator.Persist(_credentials, dbSession, metadata);
+            _observer?.PostPersist(dbSession, metadata);
         }
 
         public override int GetMetadataVersion()
         {
+            _observer?.PreGetMetadataVersion();
             int version = SecureDelegator.GetMetadataVersion(_credentials);
+            _observer?.PostGetMetadataVersion();
             return version;
         }
 
         public override BOM.Metadata.Metadata GetMetadataFromDatabase(DBSession session, object id)
         {
+            _observer?.PreGetMetadataFromDatabase(session, id);
             BOM.Metadata.Metadata metadata = SecureDelegator.GetMetadataFromDatabase(_credentials,session, id);
+            _observer?.PostGetMetadataFromDatabase(session, id);
             return metadata;
         }
 
@@ -115,6 +127,7 @@ namespace BrariVan.Core.Metadata
         public override void OnInit(object initData)
         {
             _credentials = (SecurityCredentials)initData;
+            SecureDelegator?.OnInit(initData);
         }
 
         public override void OnReinit(object initData)
