@@ -76,7 +76,7 @@ namespace BrariVan.Utility.Common.Logging
 
         private static void Write(string level, LoggingCategory category, string message)
         {
-            Console.Error.WriteLine(level + " [" + category + "] " + message);
+            Console.Error.WriteLine(level + " [" + category + "] " + message.ReplaceLineEndings(" "));
         }
     }
 }
