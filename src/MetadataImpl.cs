@@ -69,27 +69,12 @@ namespace BrariVan.Core.Metadata
 
         public void Persist(SecurityCredentials credentials, DBSession dbSession)
         {
-            CheckAdministrator(credentials);
-            using (DBSession ownSession = dbSession == null ? OpenSession() : null)
-            {
-                DBSession session = dbSession ?? ownSession;
-                foreach (BOM.Metadata.Metadata metadata in _handedOut.Values)
-                {
-                    MetadataDAO.Save(session, metadata);
-                }
-                MetadataDAO.IncrementVersion(session);
-            }
+            Save(credentials, dbSession, _handedOut.Values);
         }
 
         public void Persist(SecurityCredentials credentials, DBSession dbSession, BOM.Metadata.Metadata metadata)
         {
-            CheckAdministrator(credentials);
-            using (DBSession ownSession = dbSession == null ? OpenSession() : null)
-            {
-                DBSession session = dbSession ?? ownSession;
-                MetadataDAO.Save(session, metadata);
-                MetadataDAO.IncrementVersion(session);
-            }
+            Save(credentials, dbSession, new BOM.Metadata.Metadata[] { metadata });
         }
 
         public int GetMetadataVersion(SecurityCredentials credentials)
@@ -168,11 +153,23 @@ namespace BrariVan.Core.Metadata
             return new DBSession(Metadata.Configuration["ConnectionString"]);
         }
 
-        private static void CheckAdministrator(SecurityCredentials credentials)
+        /// <summary>
+        /// Administrators only: writes the objects and raises the database's version by one.
+        /// </summary>
+        private static void Save(SecurityCredentials credentials, DBSession dbSession, IEnumerable<BOM.Metadata.Metadata> objects)
         {
             if (credentials == null || !credentials.IsAdministrator)
             {
                 throw new MetadataException(MetadataErrorCode.NotAdminTryingToPersist, credentials == null ? null : credentials.UserName);
+            }
+            using (DBSession ownSession = dbSession == null ? OpenSession() : null)
+            {
+                DBSession session = dbSession ?? ownSession;
+                foreach (BOM.Metadata.Metadata metadata in objects)
+                {
+                    MetadataDAO.Save(session, metadata);
+                }
+                MetadataDAO.IncrementVersion(session);
             }
         }
 
