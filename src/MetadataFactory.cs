@@ -25,7 +25,7 @@ namespace BrariVan.Core.Metadata
         private static string _observerClass = null;
         private static Type _observerClassType = null;
         /// <summary>
-        /// Guards the one-time type loading in GetInstance.
+        /// Guards the one-time type loading and the creation of the shared observer in GetInstance.
         /// </summary>
         private static object FactoryInitializationLock = new object();
 
@@ -153,11 +153,14 @@ namespace BrariVan.Core.Metadata
                     metadata.OnInit(credentials);
                     if (_observerClassType != null)
                     {
-                        // One observer is created lazily and shared by all instances. This step is
-                        // not locked, so concurrent calls can each create their own.
-                        if (Observer == null)
+                        // One observer is created lazily and shared by all instances; the lock
+                        // keeps concurrent first calls from each creating their own.
+                        lock (FactoryInitializationLock)
                         {
-                            Observer = (AbstractMetadataObserver)Activator.CreateInstance(_observerClassType);
+                            if (Observer == null)
+                            {
+                                Observer = (AbstractMetadataObserver)Activator.CreateInstance(_observerClassType);
+                            }
                         }
                         metadata.Observer = Observer;
                     }
