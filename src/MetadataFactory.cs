@@ -74,9 +74,6 @@ namespace BrariVan.Core.Metadata
 
         private static Metadata GetInstance(ComponentInstanceType requestedInstanceType, SecurityCredentials credentials, string host, int port)
         {
-            string proxyProtocol;
-            BrariVan.Utility.Common.Stopwatch trackId;
-
             try
             {
                 #region Factory initialization
@@ -97,9 +94,9 @@ namespace BrariVan.Core.Metadata
                                 throw new ConfigurationException(ConfigurationErrorCode.ConfigurationBoostrapError, "Implementation class not specified in configuration.");
                             }
 
-                            proxyProtocol = ComponentInstanceType.Wrapper.ToString();
+                            string proxyProtocol = ComponentInstanceType.Wrapper.ToString();
 
-                            trackId = Log.TraceIn(Metadata.ServiceLoggingCategory);
+                            BrariVan.Utility.Common.Stopwatch trackId = Log.TraceIn(Metadata.ServiceLoggingCategory);
 
                             // The configured value must be "Namespace.Class, Assembly". The last
                             // segment of the class is replaced, so "A.B.C, Asm" becomes
