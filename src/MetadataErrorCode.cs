@@ -14,7 +14,7 @@ namespace BrariVan.Core.Metadata
 		[DefaultErrorMessageAttribute("Failure populating the metadata cache")]
 		public static readonly MetadataErrorCode NoMetadataInfo = new MetadataErrorCode("Core.Metadata.001");
 		/// <summary>
-		/// InvlalidId indicates the metadata Id that was provided is not valid
+		/// InvalidId indicates the metadata Id that was provided is not valid
 		/// </summary>
 		[DefaultErrorMessageAttribute("{0} is not a valid metadata id. The id for metadata must be greater than or equal to 1")]
 		public static readonly MetadataErrorCode InvalidId = new MetadataErrorCode("Core.Metadata.002");

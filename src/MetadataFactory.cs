@@ -100,7 +100,7 @@ namespace BrariVan.Core.Metadata
 
                             // The configured value must be "Namespace.Class, Assembly". The last
                             // segment of the class is replaced, so "A.B.C, Asm" becomes
-                            // "A.B.MetadataWrapper,  Asm". A value with no comma or no dot throws,
+                            // "A.B.MetadataWrapper, Asm". A value with no comma or no dot throws,
                             // and that error is wrapped further down.
                             string[] assemblyInfo = _wrapperImplementationClass.Split(',');
                             string assemblyName = String.Concat(assemblyInfo[0].Substring(0, assemblyInfo[0].LastIndexOf(".")), ".Metadata", proxyProtocol, ",", assemblyInfo[1]);
